@@ -119,9 +119,9 @@ namespace Welvenix
                 {
                     // Stored numbers are 1-based: 1 + 64 gives 'A', 2 gives 'B'.
                     monitorsLabelArray[counter].Text = ((char)(mon[counter] + 64)).ToString();
-                    // The stored number made 0-based. contextMenuOpening and clickMenu use this
-                    // Tag as a label index.
-                    menuArray[counter].Tag = mon[counter] - 1;
+                    // The tile's index. contextMenuOpening and clickMenu use this Tag as a label
+                    // index.
+                    menuArray[counter].Tag = counter;
                 }
                 else
                 {
@@ -220,9 +220,10 @@ namespace Welvenix
                 return;
             }
             string listOfMonit = "";
-            // Each tile's letter becomes its number, so tiles C, A, B give "312".
+            // Each tile's letter becomes one character, '0' plus its number, so tiles C, A, B give
+            // "312" and J to P give ':' to '@', as GetMonitorsfromReg reads them.
             for (int i = 0; i < monitor.numberOfMonitors; i++)
-                listOfMonit += Utility.TextToNumber(monitorsLabelArray[i].Text).ToString(); 
+                listOfMonit += (char)('0' + Utility.TextToNumber(monitorsLabelArray[i].Text)); 
             
             if (!reg.setMonitors(listOfMonit))
             {

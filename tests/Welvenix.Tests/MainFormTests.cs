@@ -91,23 +91,21 @@ namespace Welvenix.Tests
 
         string Tiles() => string.Concat(TileLabels().Select(l => l.Text));
 
-        /// <summary>Opens the tile's right-click menu and returns the letters it offers.</summary>
-        string OpenMenu(int tile)
+        /// <summary>
+        /// Opens the tile's right-click menu and chooses "Change to" the letter, as a click on that item
+        /// does. Returns the letters the menu offered.
+        /// </summary>
+        string Swap(int tile, char letter)
         {
             Label label = TileLabels()[tile];
-            label.ContextMenuStrip.Show(label, Point.Empty);
-            return string.Concat(label.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text.Last()));
-        }
-
-        /// <summary>Chooses "Change to" the letter in the tile's menu, as a click on that item does.</summary>
-        void Swap(int tile, char letter)
-        {
-            OpenMenu(tile);
-            ContextMenuStrip menu = TileLabels()[tile].ContextMenuStrip;
+            ContextMenuStrip menu = label.ContextMenuStrip;
+            menu.Show(label, Point.Empty);
+            string offered = string.Concat(menu.Items.Cast<ToolStripItem>().Select(i => i.Text.Last()));
             ToolStripItem item = menu.Items.Cast<ToolStripItem>().First(i => i.Text.Last() == letter);
             typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(item) });
             menu.Close();
+            return offered;
         }
 
         [Fact]
@@ -224,7 +222,7 @@ namespace Welvenix.Tests
             System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
             closer.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     messages.AddRange(box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                         .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).Where(t => t != null && t != ""));
@@ -239,6 +237,34 @@ namespace Welvenix.Tests
             closer.Stop();
             Assert.Equal(shown, messages.Count);
             Assert.All(messages, m => Assert.Equal("couldn't find the process", m));
+        }
+
+        [Fact]
+        public void MenuOfAStoredMappingSwapsTwoTiles()
+        {
+            Store(5, "14325");
+            Start(5);
+            Assert.Equal("ADCBE", Tiles());
+            Assert.Equal("ACBE", Swap(1, 'A'));
+            Assert.Equal("DACBE", Tiles());
+            Assert.True(Find("applyButton").Enabled);
+            Assert.True(Find("undoButton").Enabled);
+        }
+
+        [Fact]
+        public void UndoRestoresTheAppliedMappingOfTwelve()
+        {
+            Start(12);
+            StartCompanion(12);
+            Swap(0, 'L');
+            Click("applyButton");
+            Assert.True(Pump(() => Find("topPanel").Enabled));
+            Swap(1, 'C');
+            Assert.Equal("LCBDEFGHIJKA", Tiles());
+            Click("undoButton");
+            Assert.Equal("LBCDEFGHIJKA", Tiles());
+            Assert.False(Find("applyButton").Enabled);
+            Assert.False(Find("undoButton").Enabled);
         }
     }
 }
