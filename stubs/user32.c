@@ -16,7 +16,7 @@ static int ignoreError(Display *d, XErrorEvent *e)
     return 0;
 }
 
-static int connect(void)
+static int openDisplay(void)
 {
     if (!display)
         display = XOpenDisplay(NULL);
@@ -81,7 +81,7 @@ Window FindWindow(const char *className, const char *title)
 {
     XErrorHandler previous;
     Window found;
-    if (!connect()) return 0;
+    if (!openDisplay()) return 0;
     previous = trapErrors();
     found = search(DefaultRootWindow(display), className, title);
     releaseErrors(previous);
@@ -92,7 +92,7 @@ int PostMessage(Window hWnd, unsigned int msg, int wParam, int lParam)
 {
     XEvent event;
     XErrorHandler previous;
-    if (!connect() || !hWnd) return 0;
+    if (!openDisplay() || !hWnd) return 0;
     previous = trapErrors();
     memset(&event, 0, sizeof event);
     event.xclient.type = ClientMessage;
