@@ -35,7 +35,7 @@ int main(int argc, char **argv)
     Display *display = XOpenDisplay(NULL);
     XClassHint hint = { "mumoapp", "MUMOAPPGUI" };
     Atom postAtom;
-    Window program = 0;
+    Window window, program = 0;
     XEvent event;
     int tries;
 
@@ -44,7 +44,7 @@ int main(int argc, char **argv)
         fprintf(stderr, "usage: mumoapp N (needs DISPLAY)\n");
         return 1;
     }
-    Window window = XCreateSimpleWindow(display, DefaultRootWindow(display), 0, 0, 120, 20, 0, 0, 0);
+    window = XCreateSimpleWindow(display, DefaultRootWindow(display), 0, 0, 120, 20, 0, 0, 0);
     XSetClassHint(display, window, &hint);
     XStoreName(display, window, "mumoapp_gui");
     XMapWindow(display, window);
