@@ -345,11 +345,21 @@ namespace Welvenix
         private void TimerEventProcessor(Object myObject, EventArgs myEventArgs)
         {
             // While the app's window exists the timer keeps ticking every SLEEP_TIME. A missing
-            // window stops it with a message.
+            // window stops it with a message and unlocks the window as a response would.
             if (Utility.FindWindow("MUMOAPPGUI", "mumoapp_gui") == IntPtr.Zero)
             {
                 myTimer.Stop();
                 MessageBox.Show("couldn't find the process");
+                Utility.enableButton(identifyButton);
+                topPanel.Enabled = true;
+                if (identifyOperation)
+                {
+                    Utility.enableButton(applyButton);
+                    Utility.enableButton(undoButton);
+                    identifyOperation = false;
+                }
+                if (registry.configuration != monitor.DEFAULT_CONFIG)
+                    Utility.enableButton(resetDefaultButton);
             }
             else
                 myTimer.Interval = constants.SLEEP_TIME;

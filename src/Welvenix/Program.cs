@@ -25,10 +25,11 @@ namespace Welvenix
                     return;
                 }
 
-                // An optional first argument sets the monitor count. Int32.Parse throws on
-                // non-numeric text.
-                if (args.Length != 0)
-                    mumo_config.monitor.numberOfMonitors = Int32.Parse(args[0]);
+                // An optional first argument sets the monitor count. Non-numeric text leaves it
+                // at 1.
+                int count;
+                if (args.Length != 0 && Int32.TryParse(args[0], out count))
+                    mumo_config.monitor.numberOfMonitors = count;
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new MainForm());

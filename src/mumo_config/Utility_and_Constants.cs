@@ -102,8 +102,8 @@ namespace mumo_config
 
                 if (rk == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(registryKey);
-                    rk = Registry.LocalMachine.OpenSubKey(registryKey, true); ;
+                    RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).CreateSubKey(registryKey);
+                    rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(registryKey, true); ;
                 }
                 rk.SetValue(monitorConfigKey, value);
             }
@@ -129,6 +129,8 @@ namespace mumo_config
                     else
                         return null;
                 }
+                else
+                    return null;
             }
             catch (Exception ex)
             {
@@ -158,8 +160,8 @@ namespace mumo_config
                 }
                 else if (rk == null)
                 {
-                    Registry.LocalMachine.CreateSubKey(registryKey);
-                    rk = Registry.LocalMachine.OpenSubKey(registryKey, true);
+                    RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).CreateSubKey(registryKey);
+                    rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(registryKey, true);
                 }
                 rk.SetValue(monitorsKey, monitors);
             }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using mumo_config;
 using Xunit;
 
@@ -141,6 +142,8 @@ namespace Welvenix.Tests
             Assert.Equal(new byte[] { 3, 1, 2 }, reg.GetMonitorsfromReg());
             Assert.True(reg.setMonitors(""));
             Assert.Null(reg.GetMonitorsfromReg());
+            Registry.LocalMachine.DeleteSubKeyTree((string)typeof(registry).GetField("registryKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reg));
+            Assert.Null(reg.GetMonitorsfromReg());
         }
 
         [Fact]
@@ -237,6 +240,8 @@ namespace Welvenix.Tests
             closer.Stop();
             Assert.Equal(shown, messages.Count);
             Assert.All(messages, m => Assert.Equal("couldn't find the process", m));
+            Assert.True(Find("topPanel").Enabled);
+            Assert.True(Find("identifyButton").Enabled);
         }
 
         [Fact]
