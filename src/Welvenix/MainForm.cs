@@ -50,8 +50,8 @@ namespace Welvenix
             for (int counter = 0; counter < monitor.MAX_MONITORS; counter++)
             {
                 monitorsLabelArray[counter] = new Label();
-                monitorsLabelArray[counter].Width = 60;
-                monitorsLabelArray[counter].Height = 60;
+                monitorsLabelArray[counter].Width = constants.MONITOR_WIDTH_HEIGHT;
+                monitorsLabelArray[counter].Height = constants.MONITOR_WIDTH_HEIGHT;
                 monitorsLabelArray[counter].Image = new Bitmap(Properties.Resources.monitor, monitorsLabelArray[counter].Size);
                 monitorsLabelArray[counter].ImageAlign = ContentAlignment.MiddleCenter;
                 monitorsLabelArray[counter].BorderStyle = BorderStyle.None;
