@@ -88,7 +88,7 @@ namespace mumo_config
             }
             catch (Exception ex)
             {
-                return 0;
+                return monitor.DEFAULT_CONFIG;
             }
 
             return rValue;
