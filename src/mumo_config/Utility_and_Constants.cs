@@ -103,7 +103,7 @@ namespace mumo_config
                 if (rk == null)
                 {
                     RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).CreateSubKey(registryKey);
-                    rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(registryKey, true); ;
+                    rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(registryKey, true);
                 }
                 rk.SetValue(monitorConfigKey, value);
             }
