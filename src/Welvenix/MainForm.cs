@@ -196,10 +196,8 @@ namespace Welvenix
 
         private void clickMenu(System.Object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
         {
-            ToolStripItem clickedItem = e.ClickedItem;
-
             int senderIndex = Convert.ToInt32(((ContextMenuStrip)sender).Tag);
-            int selectedMenuItemIndex = findmonitor(clickedItem);
+            int selectedMenuItemIndex = findmonitor(e.ClickedItem);
             // Only the two tiles' letters are swapped. Nothing reaches the registry until Apply.
             string temp = monitorsLabelArray[senderIndex].Text;
             monitorsLabelArray[senderIndex].Text = monitorsLabelArray[selectedMenuItemIndex].Text;
