@@ -122,10 +122,10 @@ namespace mumo_config
                 RegistryKey rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(registryKey);
                 if (rk != null)
                 {
-                    var monConfig = rk.GetValue(monitorsKey);
+                    var monitorsValue = rk.GetValue(monitorsKey);
 
-                    if (monConfig != null)
-                        valueString = (string)monConfig;
+                    if (monitorsValue != null)
+                        valueString = (string)monitorsValue;
                     else
                         return null;
                 }
